@@ -1,0 +1,80 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Door whose collider is off while unlocked; an optional lock icon animates.
+/// </summary>
+public class DoorBehaviour : MonoBehaviour
+{
+    public Sprite lockedSprite;
+    public Sprite openSprite;
+
+    public bool startLocked;
+
+
+    public SpriteRenderer lockIcon;
+    public Sprite[] lockSprites;
+    public Sprite[] doneSprites;
+
+    private void Awake()
+    {
+        // Doors that start locked drop the lock icon, so only initially open doors animate it.
+        if (startLocked)
+        {
+            if (lockIcon)
+            {
+                lockIcon.gameObject.SetActive(false);
+            }
+
+            lockIcon = null;
+        }
+
+        SetLocked(startLocked);
+        if (lockIcon)
+        {
+            StartCoroutine(LockAnimation());
+        }
+
+    }
+
+    public void SetLocked(bool yes)
+    {
+        GetComponent<Collider2D>().enabled = !yes;
+        GetComponent<SpriteRenderer>().sprite = yes? lockedSprite : openSprite;
+
+        if (lockIcon)
+        {
+            // Replaces the looping lock animation with the one-shot unlock sequence.
+            StopAllCoroutines();
+            StartCoroutine(UnlockAnimation());
+        }
+    }
+
+
+    IEnumerator LockAnimation()
+    {
+        int index = 0;
+        while (true)
+        {
+            lockIcon.sprite = lockSprites[(++index) % lockSprites.Length];
+            // Frame delay works out to about 0.133 seconds.
+            yield return new WaitForSeconds(0.2f / 0.45f * 0.3f);
+        }
+
+    }
+
+
+    IEnumerator UnlockAnimation()
+    {
+        for(int i=0;i<doneSprites.Length;i++)
+        {
+            lockIcon.sprite = doneSprites[i];
+            yield return new WaitForSeconds(0.2f / 0.45f * 0.3f);
+        }
+
+        lockIcon.enabled = false;
+
+        
+    }
+}
