@@ -164,8 +164,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// One small level, the same for each: the player at the origin, a crate to push right into a pit of two pieces,
-    /// the door beyond it, a crate above to pull down onto the button, and spikes to the left.
+    /// One small level, the same for each: the player on the button, a crate to its left to pull onto the button, a
+    /// crate to its right to push into a pit of two pieces, the door beyond the pit, and spikes below.
     /// </summary>
     private static void BuildLevel()
     {
@@ -189,22 +189,22 @@ public static class Scenes
         Set(animator, "dead", Animation("dead", 1, false));
         player.AddComponent<SortingLayer>();
 
-        var door = Make("Door", null, 7, 0);
+        var door = Make("Door", null, 8, 0);
         var doorBehaviour = Body<DoorBehaviour>(door, 1, true);
         doorBehaviour.startLocked = true;
         doorBehaviour.lockedSprite = Art("doorLocked");
         doorBehaviour.openSprite = Art("doorOpen");
-        var button = Make("Button", null, 0, -1);
+        var button = Make("Button", null, 0, 0);
         Body<ButtonBehaviour>(button, 1, true);
 
-        var pushCrate = Crate("Crate", 2, 0);
-        var pullCrate = Crate("PullCrate", 0, 2);
+        var pushCrate = Crate("Crate", 3, 0);
+        var pullCrate = Crate("PullCrate", -2, 0);
         pullCrate.GetComponent<Pushable>().tutorialText = Make("pullHint", pullCrate);
-        var pits = new[] { Pit(4, 0), Pit(5, 0) };
+        var pits = new[] { Pit(5, 0), Pit(6, 0) };
         var deathTile = Make("deathTile", pits[0].gameObject);
         deathTile.tag = "playerPitDeath";
         deathTile.AddComponent<BoxCollider2D>().isTrigger = true;
-        var spikes = Make("Spikes", null, -3, 0);
+        var spikes = Make("Spikes", null, 0, -3);
         Body<SpikeBehaviour>(spikes, 1, true);
         var level = Make("LevelInfo");
         level.AddComponent<LevelInfo>();

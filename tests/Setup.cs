@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +5,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Boots the game through play's scenes, each test in a fresh world.
+/// Boots the game through play's scenes, each test in a fresh world and with the game's own static as a new
+/// program has it.
 /// </summary>
 public abstract class GameTest
 {
@@ -16,9 +16,16 @@ public abstract class GameTest
     protected GameTest()
     {
         Game.Boot();
+        InputManager.canUse = true;
     }
 
-    protected static string Run(params string[] lines) => lines.Select(Game.Run).Last();
+    protected static string Run(params string[] lines)
+    {
+        string status = null;
+        foreach (var line in lines)
+            status = Game.Run(line);
+        return status;
+    }
 
     /// <summary>
     /// From boot to the end of Level1's intro, then a first clap, which turns movement on.
@@ -28,12 +35,5 @@ public abstract class GameTest
         Run("2", "250");
         if (clap)
             Run("Space", "60");
-    }
-
-    protected string[] Sounds()
-    {
-        var sfx = Manager._sfxManager;
-        var played = sfx._oneShotSource.played.Concat(sfx._loopingSource.played).Select(c => c.name).ToArray();
-        return played;
     }
 }
