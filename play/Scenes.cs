@@ -127,7 +127,7 @@ public static class Scenes
         first.SetActive(true);
     }
 
-    private static Animation Animation(string name, int frames, bool loop, params string[] sounds)
+    private static Animation MakeAnimation(string name, int frames, bool loop, params string[] sounds)
     {
         var sprites = Enumerable.Range(0, frames).Select(i => Art(name + i)).ToArray();
         return new Animation { frames = sprites, sounds = sounds, fps = 8, loop = loop };
@@ -152,7 +152,7 @@ public static class Scenes
         return crate;
     }
 
-    private static Pit Pit(float x, float y)
+    public static Pit Pit(float x, float y)
     {
         var pit = Body<Pit>(Make("pit", null, x, y), 1, true);
         pit.GetComponent<SpriteRenderer>().sortingLayerID = 1;
@@ -182,11 +182,11 @@ public static class Scenes
         Set(pusher, "maxSnapDistance", 0.5f);
         var animator = player.AddComponent<PlayerAnimator>();
         foreach (var walk in new[] { "up", "left", "right", "down" })
-            Set(animator, walk, Animation(walk, 4, true, "step1", "step2"));
+            Set(animator, walk, MakeAnimation(walk, 4, true, "step1", "step2"));
         foreach (var still in new[] { "idle", "pushUp", "pushLeft", "pushRight", "pushDown", "pullUp", "pullDown", "pullLeft", "pullRight" })
-            Set(animator, still, Animation(still, 2, true));
-        Set(animator, "clap", Animation("clap", 3, false));
-        Set(animator, "dead", Animation("dead", 1, false));
+            Set(animator, still, MakeAnimation(still, 2, true));
+        Set(animator, "clap", MakeAnimation("clap", 3, false));
+        Set(animator, "dead", MakeAnimation("dead", 1, false));
         player.AddComponent<SortingLayer>();
 
         var door = Make("Door", null, 8, 0);
