@@ -82,10 +82,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static bool operator ==(Vector3 a, Vector3 b) => Distance(a, b) < 1E-05f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Vector4
