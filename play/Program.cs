@@ -55,7 +55,8 @@ public static class Game
 
     /// <summary>
     /// The scene, the claps left, the intensity, the overlay's alpha, the prompt, the menu when it is open, the
-    /// player, the push state, the door, the crates, the sounds played since the last line and the music volumes.
+    /// player, the push state, the door and its lock icon, the crates, the sounds played since the last line and the
+    /// music volumes.
     /// </summary>
     public static string Status()
     {
@@ -77,7 +78,11 @@ public static class Game
         }
         var door = Object.FindObjectOfType<DoorBehaviour>();
         if (door)
+        {
             status += $" door={(door.GetComponent<Collider2D>().enabled ? "open" : "locked")}";
+            if (door.lockIcon && door.lockIcon.enabled)
+                status += " lock=" + door.lockIcon.sprite?.name;
+        }
         var crates = Object.FindObjectsOfType<Pushable>().Select(p => ((Vector2)p.transform.position).ToString());
         if (crates.Any())
             status += " crates=" + string.Join("", crates).Replace(" ", "");

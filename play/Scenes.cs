@@ -165,7 +165,8 @@ public static class Scenes
 
     /// <summary>
     /// One small level, the same for each: the player on the button, a crate to its left to pull onto the button, a
-    /// crate to its right to push into a pit of two pieces, the door beyond the pit, and spikes below.
+    /// crate to its right to push into a pit of two pieces, the door with its lock icon beyond the pit, and spikes
+    /// below.
     /// </summary>
     private static void BuildLevel()
     {
@@ -191,7 +192,9 @@ public static class Scenes
 
         var door = Make("Door", null, 8, 0);
         var doorBehaviour = Body<DoorBehaviour>(door, 1, true);
-        doorBehaviour.startLocked = true;
+        doorBehaviour.lockIcon = Make<SpriteRenderer>("lockIcon", door);
+        doorBehaviour.lockSprites = new[] { Art("lock0"), Art("lock1") };
+        doorBehaviour.doneSprites = new[] { Art("unlock0"), Art("unlock1") };
         doorBehaviour.lockedSprite = Art("doorLocked");
         doorBehaviour.openSprite = Art("doorOpen");
         var button = Make("Button", null, 0, 0);

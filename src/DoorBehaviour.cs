@@ -31,10 +31,6 @@ public class DoorBehaviour : MonoBehaviour
         }
 
         SetLocked(startLocked);
-        if (lockIcon)
-        {
-            StartCoroutine(LockAnimation());
-        }
 
     }
 
@@ -45,9 +41,10 @@ public class DoorBehaviour : MonoBehaviour
 
         if (lockIcon)
         {
-            // Replaces the looping lock animation with the one-shot unlock sequence.
+            // Locking loops the lock animation; unlocking replaces it with the one-shot unlock sequence.
             StopAllCoroutines();
-            StartCoroutine(UnlockAnimation());
+            lockIcon.enabled = true;
+            StartCoroutine(yes ? LockAnimation() : UnlockAnimation());
         }
     }
 

@@ -233,9 +233,11 @@ public class PlayerAnimator : MonoBehaviour
         nextFrameTime = Time.time + 1 / current.fps;
 
         // A non-looping animation stops and holds on its last frame, which the clap check depends
-        // on.
+        // on; no frame is due after it, so its sound isn't played again.
         if (current.loop || index + 1 < current.frames.Length)
             index = (index + 1) % current.frames.Length;
+        else
+            nextFrameTime = float.PositiveInfinity;
     }
 
 }

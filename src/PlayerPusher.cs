@@ -262,6 +262,10 @@ public class PlayerPusher : MonoBehaviour
                 SnapToPushing();
                 break;
         }
+
+        // A dead player stays frozen whatever the push state.
+        if (PlayerMovement.Dead)
+            PlayerMovement.MoveConstraint = Vector2.zero;
     }
 
     /// <summary>

@@ -127,11 +127,12 @@ public class LevelTests : GameTest
     {
         StartLevel1();
         var door = Object.FindObjectOfType<DoorBehaviour>();
+        Assert.Contains("door=locked lock=lock", Run("10"));
         var line = PullOntoButton();
         Assert.Contains("door=open", line);
         Assert.Contains("Button_Activate", line);
         Assert.Equal("doorOpen", door.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Contains("door=locked", Run("E+LeftArrow 40"));
+        Assert.Contains("door=locked lock=lock", Run("E+LeftArrow 40"));
         Assert.Equal("doorLocked", door.GetComponent<SpriteRenderer>().sprite.name);
 
         Assert.Contains("door=open", Run("E+RightArrow 40", "20"));

@@ -51,10 +51,12 @@ public class StartTests : GameTest
     {
         StartLevel1(clap: false);
         var effect = Manager.clapEffect;
+        var frames = new[] { new Sprite { name = "clap0" }, new Sprite { name = "clap1" } };
+        Scenes.Set(Player.GetComponent<PlayerAnimator>(), "clap", new Animation { frames = frames, sounds = new[] { "trap1" }, fps = 8 });
 
         var line = Run("Space");
         Assert.Contains("claps=2 intensity=Mid overlay=0.00 prompt=off player=(0.00, 0.00) sprite=clap0", line);
-        Assert.Contains("sounds=[clap]", line);
+        Assert.Contains("sounds=[clap,trap1]", line);
         Assert.True(Manager.playerMovement.enabled);
         Assert.Equal(2, Manager.clapCounter.clapImageRoot.childCount);
         Assert.InRange(effect.material.GetFloat("_AnimTime"), 0.1f, 0.9f);
@@ -63,7 +65,9 @@ public class StartTests : GameTest
         Assert.Equal(1, effect.material.GetFloat("_AnimTime"));
         Assert.Equal(1, effect.materialHands.GetColor("_Color").a);
         Assert.False(Manager.canClap);
-        Run("14");
+        line = Run("14");
+        Assert.Contains("sprite=clap1", line);
+        Assert.Contains("sounds=[]", line);
         Assert.InRange(effect.material.GetFloat("_AnimFade"), 0.1f, 0.9f);
         Run("10");
         Assert.Equal(0, effect.material.GetFloat("_AnimTime"));
