@@ -50,11 +50,11 @@ public class ClapCounter : MonoBehaviour
     {
         if (countRemaining > 0)
         {
-            var foo = images[0];
-            images.Remove(foo);
+            var image = images[0];
+            images.Remove(image);
 
             countRemaining--;
-            Destroy(foo);
+            Destroy(image);
 
             // With 3 claps and 1 left, this reads clapIntensities[3][2], which is High.
             gameManager.intensity = gameManager.clapIntensities[countOriginal][countOriginal - countRemaining];
