@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
             {
                 clapCounter.RemoveClap();
 
-                _sfxManager.PlaySFX("clap");
+                _sfxManager.PlaySFX(SoundEffectManager.clap);
 
                 clapEffect.Show(() => { canClap = true; });
 
