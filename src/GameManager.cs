@@ -55,7 +55,7 @@ public class GameManager : MonoBehaviour
         intensity = Intensity.Low;
         SetBlackOverlay(1);
         StartLevel();
-        hands.Do();
+        hands.PlaceAroundPlayer();
         clapEffect.SetFade(0,1,0);
     }
 
@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour
                     });
                 }
                 else
-                    hands.Do();
+                    hands.PlaceAroundPlayer();
             }
         }
 

@@ -56,7 +56,7 @@ public class Hands : MonoBehaviour
     /// Recentres both hands on the player with new random base angles within plus or minus
     /// maxAngle.
     /// </summary>
-    public void Do()
+    public void PlaceAroundPlayer()
     {
         left.position = gameManager.player.transform.position;
         left.eulerAngles = Vector3.zero;
@@ -72,7 +72,7 @@ public class Hands : MonoBehaviour
     {
         gameManager.handsGrabbing = true;
         grabing = true;
-        Do();
+        PlaceAroundPlayer();
 
         // Applies the sway immediately so the grab begins from the current pose, not the raw
         // random angle.
