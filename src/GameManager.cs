@@ -135,16 +135,16 @@ public class GameManager : MonoBehaviour
         int end = 6;
         // Scene names must be "Level" followed by a number; Substring(5) removes the prefix, so
         // other names throw.
-        int a = int.Parse(SceneManager.GetActiveScene().name.Substring(5));
+        int level = int.Parse(SceneManager.GetActiveScene().name.Substring(5));
         // Level 6 is treated as the last and leads to the Win scene.
-        if (end == a)
+        if (end == level)
         {
             SceneManager.LoadScene("Win");
         }
         else
         {
-            a++;
-            SceneManager.LoadScene("Level" + a);
+            level++;
+            SceneManager.LoadScene("Level" + level);
         }
     }
 }
