@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Door whose collider is off while unlocked; an optional lock icon animates.
+/// Door whose collider is on only while unlocked, so the player can walk in to leave the level;
+/// an optional lock icon animates.
 /// </summary>
 public class DoorBehaviour : MonoBehaviour
 {
@@ -34,17 +35,17 @@ public class DoorBehaviour : MonoBehaviour
 
     }
 
-    public void SetLocked(bool yes)
+    public void SetLocked(bool locked)
     {
-        GetComponent<Collider2D>().enabled = !yes;
-        GetComponent<SpriteRenderer>().sprite = yes? lockedSprite : openSprite;
+        GetComponent<Collider2D>().enabled = !locked;
+        GetComponent<SpriteRenderer>().sprite = locked? lockedSprite : openSprite;
 
         if (lockIcon)
         {
             // Locking loops the lock animation; unlocking replaces it with the one-shot unlock sequence.
             StopAllCoroutines();
             lockIcon.enabled = true;
-            StartCoroutine(yes ? LockAnimation() : UnlockAnimation());
+            StartCoroutine(locked ? LockAnimation() : UnlockAnimation());
         }
     }
 
