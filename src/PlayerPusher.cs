@@ -71,11 +71,11 @@ public class PlayerPusher : MonoBehaviour
             }
         }
 
-        Vector2 t = PlayerMovement.GetHeldDirection();
+        Vector2 held = PlayerMovement.GetHeldDirection();
         // Keeps the held input only along the push axis; any off-axis input makes dir zero, so
         // diagonal input never counts as pushing.
-        Vector2 dir = (t * Extensions.Abs(forward)).normalized;
-        if ((t - dir).sqrMagnitude > 0)
+        Vector2 dir = (held * Extensions.Abs(forward)).normalized;
+        if ((held - dir).sqrMagnitude > 0)
             dir = Vector2.zero;
 
         switch (state)
@@ -85,7 +85,7 @@ public class PlayerPusher : MonoBehaviour
                 // grabs it.
                 if (justTouchedPushable)
                 {
-                    if (t.sqrMagnitude > 0)
+                    if (held.sqrMagnitude > 0)
                     {
                         SetPushing(justTouchedPushable);
                         ChangeState(PushState.WarmUpFront);
