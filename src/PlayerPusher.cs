@@ -275,7 +275,7 @@ public class PlayerPusher : MonoBehaviour
     private Vector2 GetForward(Pushable pushable)
     {
         var forward = pushable.transform.position - transform.position;
-        return (((Mathf.Abs(forward.x) > Mathf.Abs(forward.y)) ? Vector2.right : Vector2.up) * (Vector2)forward).normalized;
+        return (((Mathf.Abs(forward.x) > Mathf.Abs(forward.y)) ? Vector2.right : Vector2.up) * forward).normalized;
     }
     private void SetPushing(Pushable pushable)
     {
